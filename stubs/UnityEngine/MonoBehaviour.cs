@@ -238,7 +238,7 @@ namespace UnityEngine
         /// </summary>
         static bool Ready(MonoBehaviour script)
         {
-            if (!script || !script.gameObject.activeInHierarchy)
+            if (!script || !script.gameObject.activeInHierarchy || script.gameObject.leaving)
             {
                 return false;
             }

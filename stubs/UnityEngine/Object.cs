@@ -49,10 +49,12 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// The GameObject and its children leave at the end of the frame.
+        /// The GameObject and its children get no more messages and leave at the end of the frame.
         /// </summary>
         public static void Destroy(GameObject obj)
         {
+            obj.leaving = true;
+            obj.transform.children.ForEach(c => Destroy(c.gameObject));
             Host.doomed.Add(obj);
         }
 
@@ -121,7 +123,7 @@ namespace UnityEngine
     {
         public string tag = "Untagged";
         internal readonly List<Component> components = new List<Component>();
-        internal bool destroyed, kept;
+        internal bool destroyed, kept, leaving;
 
         /// <summary>
         /// A new object is in the current scene, active and untagged.
@@ -151,7 +153,12 @@ namespace UnityEngine
 
         public T GetComponent<T>()
         {
-            return components.OfType<T>().FirstOrDefault();
+            return GetComponents<T>().FirstOrDefault();
+        }
+
+        public T[] GetComponents<T>()
+        {
+            return components.OfType<T>().ToArray();
         }
 
         /// <summary>
