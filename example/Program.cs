@@ -98,14 +98,18 @@ public static class Program
         foreach (GameObject o in Host.Objects)
         {
             string line = o.tag == "Untagged" ? o.name : o.tag;
-            if (o.GetComponent<Graphic>() != null || o.GetComponent<Button>() != null || o.GetComponent<Toggle>() != null || o.GetComponent<Slider>() != null)
+            Text text = o.GetComponent<Text>();
+            Image image = o.GetComponent<Image>();
+            Slider slider = o.GetComponent<Slider>();
+            Toggle toggle = o.GetComponent<Toggle>();
+            Graphic graphic = o.GetComponent<Graphic>();
+            if (graphic != null || slider != null || toggle != null || o.GetComponent<Button>() != null)
             {
-                line = "  [" + line + "]";
-                line += o.GetComponent<Text>() != null ? " \"" + o.GetComponent<Text>().text + "\"" : "";
-                line += o.GetComponent<Slider>() != null ? " " + o.GetComponent<Slider>().value + " of " + o.GetComponent<Slider>().maxValue : "";
-                line += o.GetComponent<Image>() != null ? " fill " + Format(o.GetComponent<Image>().fillAmount) : "";
-                line += o.GetComponent<Toggle>() != null ? (o.GetComponent<Toggle>().isOn ? " on" : " off") : "";
-                line += o.GetComponent<Graphic>() != null ? " alpha " + Format(o.GetComponent<Graphic>().canvasRenderer.GetAlpha()) : "";
+                line = "  [" + line + "]" + (text != null ? " \"" + text.text + "\"" : "") +
+                    (slider != null ? " " + slider.value + " of " + slider.maxValue : "") +
+                    (image != null ? " fill " + Format(image.fillAmount) : "") +
+                    (toggle != null ? (toggle.isOn ? " on" : " off") : "") +
+                    (graphic != null ? " alpha " + Format(graphic.canvasRenderer.GetAlpha()) : "");
             }
             else if ((o.tag != "Untagged" && o.tag != "Wall" && o.tag != "Door") || o.GetComponent<DoorController>() != null ||
                 o.GetComponent<PowerupController>() != null || o.GetComponent<HRIController>() != null)
