@@ -117,10 +117,12 @@ namespace UnityEngine
         /// </summary>
         internal static void Step()
         {
-            foreach (Rigidbody body in Host.Objects.SelectMany(o => o.components.OfType<Rigidbody>()).ToArray())
+            Rigidbody[] bodies = Host.Objects.SelectMany(o => o.components.OfType<Rigidbody>()).ToArray();
+            foreach (Rigidbody body in bodies)
             {
                 body.Move();
             }
+            var withBody = new HashSet<GameObject>(bodies.Select(body => body.gameObject));
             BoxCollider[] boxes = Boxes();
             var now = new HashSet<(BoxCollider, BoxCollider)>();
             for (int i = 0; i < boxes.Length; i++)
@@ -129,7 +131,7 @@ namespace UnityEngine
                 {
                     BoxCollider a = boxes[i], b = boxes[j];
                     if (a.gameObject == b.gameObject || !Overlap(a, b) ||
-                        (a.GetComponent<Rigidbody>() == null && b.GetComponent<Rigidbody>() == null))
+                        (!withBody.Contains(a.gameObject) && !withBody.Contains(b.gameObject)))
                     {
                         continue;
                     }
