@@ -39,13 +39,15 @@ public static class Program
         {
             case "click":
                 GameObject target = GameObject.FindGameObjectWithTag(rest);
-                if (target?.GetComponent<Button>() != null)
+                Button button = target?.GetComponent<Button>();
+                Toggle toggle = target?.GetComponent<Toggle>();
+                if (button != null)
                 {
-                    target.GetComponent<Button>().onClick.Invoke();
+                    button.onClick.Invoke();
                 }
-                else if (target?.GetComponent<Toggle>() != null)
+                else if (toggle != null)
                 {
-                    target.GetComponent<Toggle>().isOn = !target.GetComponent<Toggle>().isOn;
+                    toggle.isOn = !toggle.isOn;
                 }
                 else
                 {
