@@ -152,9 +152,12 @@ public class AIController_Boss : MonoBehaviour
     public void Oof(int damage)
     {
         health -= damage;
-        // Assumes the player came within 15 units before the first hit, since the slider is only
-        // found in Update.
-        slider.value = health;
+        // The slider is only found in Update once the player comes within 15 units; a hit from
+        // farther away leaves it to that refresh.
+        if (slider != null)
+        {
+            slider.value = health;
+        }
         // Stage 2 begins at half of maxHealth; integer division rounds down, e.g. 25 gives a
         // threshold of 12.
         if (health <= maxHealth/2)

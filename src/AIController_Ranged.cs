@@ -187,6 +187,8 @@ public class AIController_Ranged : Enemy
             else
             {
                 transform.LookAt(player.transform.position);
+                // Something stands between, so chase instead; this stops the loop at its yield.
+                ChangeStates(State.Chase);
             }
 
             // Fires about every 0.35 seconds, roughly three shots per second, turning to the

@@ -80,8 +80,8 @@ public class ButtonController : MonoBehaviour
         optionsButton.gameObject.SetActive(false);
         quitButton.gameObject.SetActive(false);
         muteToggle.gameObject.SetActive(true);
-        // A new listener is added each time Options opens, so ChangeAudio may run several times
-        // per toggle; the result stays the same.
+        // The listener of an earlier opening is removed, so ChangeAudio runs once per toggle.
+        muteToggle.onValueChanged.RemoveAllListeners();
         muteToggle.onValueChanged.AddListener((x) =>
         {
             ChangeAudio();

@@ -16,7 +16,8 @@ public class DoorController : MonoBehaviour
     void Start()
     {
         rend = GetComponentInChildren<Renderer>();
-        // Writes to the shared material asset, so every door using it changes colour.
+        // Each door colours its own copy, so doors sharing the material asset keep their colours.
+        material = new Material(material);
         material.color = currentColor;
         rend.material = material;
         animator = GetComponent<Animator>();
@@ -42,8 +43,8 @@ public class DoorController : MonoBehaviour
 
     private void OnTriggerExit(Collider col)
     {
-        // Any collider leaving closes an open door, not only the player.
-        if (doorOpen)
+        // Only the player leaving closes an open door, not a bullet or enemy passing through.
+        if (col.gameObject.tag == "Player" && doorOpen)
         {
             doorOpen = false;
             animator.SetTrigger("Close");

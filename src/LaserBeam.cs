@@ -34,7 +34,7 @@ public class LaserBeam : MonoBehaviour
         RaycastHit hit;
 
         // Detect collision with laser and assign collider to hit
-        if (Physics.Raycast(transform.position, transform.forward, out hit))
+        if (Physics.Raycast(transform.position, transform.forward, out hit, maxLength))
         {
             // If a collider was hit, react according to its tag
             if (hit.collider)
@@ -87,8 +87,16 @@ public class LaserBeam : MonoBehaviour
         // Get all hit points along the laser
         RaycastHit[] hits =  Physics.RaycastAll(this.myTransform.position, this.myTransform.forward, this.maxLength);
 
-        // Round the distance from float to int
-        float distance = hits.Length > 0 ? hits[0].distance : this.maxLength;
+        // The hits come in no set order, so the nearest one is looked for; then the distance is
+        // rounded from float to int
+        float distance = this.maxLength;
+        foreach (RaycastHit hit in hits)
+        {
+            if (hit.distance < distance)
+            {
+                distance = hit.distance;
+            }
+        }
         // The two extra points let the drawn line reach just past the first hit, e.g. a wall 7.4
         // units away rounds to 7 and gives 9 points.
         this.length = (int)Mathf.Round(distance) + 2;

@@ -12,8 +12,8 @@ public class PowerupController : MonoBehaviour
     
     void Start()
     {
-        // A float cast from 0 to 5 gives ids 0 to 4, picking one of the five cases.
-        powerUpId = (int) Random.Range(0f, 5f);
+        // The int range leaves out 5, giving ids 0 to 4, one of the five cases.
+        powerUpId = Random.Range(0, 5);
         result = GameObject.FindGameObjectWithTag("MenuManager").GetComponent<ResultController>();
         damageText = GameObject.FindGameObjectWithTag("Damage Stat").GetComponent<Text>();
         // The stat labels are reset to the starting values each time a powerup spawns.
@@ -33,8 +33,8 @@ public class PowerupController : MonoBehaviour
             switch (this.powerUpId)
             {
                 case 0:
-                    // Casting truncates, so the bonus is 1 to 3.
-                    int increase = (int) Random.Range(1f, 4f);
+                    // The int range leaves out 4, so the bonus is 1 to 3.
+                    int increase = Random.Range(1, 4);
                     PlayerController.laserDamage += increase;
                     this.damageText.text = "Damage: " + PlayerController.laserDamage;
                     this.result.Pickup("Damage Increased +" + increase + " !");

@@ -110,6 +110,10 @@ public class Jobs : Play
         Assert.True(Playing("pew"));
         Assert.InRange(Player.health, 50, 97);
         Assert.Equal(0, (100 - Player.health) % 3);
+        // Its own bullet in the ray stands between them, so it chases instead of standing still.
+        Walk(12, 11);
+        Type("wait 3");
+        Assert.InRange(Vector3.Distance(Get<AIController_Ranged>("Enemy_Ranged").transform.position, Player.transform.position), 0, 5);
     }
 
     [Fact]
@@ -130,6 +134,21 @@ public class Jobs : Play
         Type("wait 0.1");
         Assert.Null(Shown("BossSlider"));
         Assert.True(Playing("yoda"));
+        Assert.NotNull(Shown("WonText"));
+    }
+
+    [Fact]
+    public void BossShotFromAfar()
+    {
+        Type("click StartButton");
+        Walk(0, 21);
+        var boss = Get<AIController_Boss>("Enemy_Boss");
+        PlayerController.laserDamage = 10;
+        Aim(boss.transform.position);
+        Type("hold Fire1", "wait 0.1");
+        Assert.Equal(2, boss.stage);
+        Type("wait 0.1");
+        Assert.False(boss);
         Assert.NotNull(Shown("WonText"));
     }
 
@@ -168,6 +187,9 @@ public class Jobs : Play
         Assert.True(sideDoor.doorOpen);
         Assert.Equal("Open", sideDoor.GetComponent<Animator>().lastTrigger);
         Assert.True(sideDoor.audioSource.isPlaying);
+        Object.Instantiate(Get<AIController_Ranged>("Enemy_Ranged").bullet, new Vector3(16, 0, 0), Quaternion.identity);
+        Type("wait 2.5");
+        Assert.True(sideDoor.doorOpen);
         Walk(9, 5);
         Assert.False(sideDoor.doorOpen);
         Assert.Equal("Close", sideDoor.GetComponent<Animator>().lastTrigger);

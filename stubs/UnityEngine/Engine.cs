@@ -158,6 +158,14 @@ namespace UnityEngine
         {
             this.shader = shader;
         }
+
+        public Material(Material source)
+        {
+            name = source.name;
+            shader = source.shader;
+            color = source.color;
+            mainTextureOffset = source.mainTextureOffset;
+        }
     }
 
     public class Renderer : Component

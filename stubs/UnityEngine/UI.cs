@@ -62,6 +62,11 @@ namespace UnityEngine.Events
             listeners += call;
         }
 
+        public void RemoveAllListeners()
+        {
+            listeners = null;
+        }
+
         public void Invoke(T0 arg0)
         {
             listeners?.Invoke(arg0);
