@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The rules and branches the jobs rest on, each played in a freshly loaded level.
+/// The rules and branches the features rest on, each played in a freshly loaded level.
 /// </summary>
 public class Rules : Play
 {

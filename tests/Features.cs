@@ -5,9 +5,9 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// One short test a job of shared/jobs.md, played from the start.
+/// One short test for each thing the game offers, played from the start.
 /// </summary>
-public class Jobs : Play
+public class Features : Play
 {
     [Fact]
     public void MainMenu()
