@@ -71,17 +71,17 @@ public class PlayerController : MonoBehaviour
             Vector3 mousePos = Input.mousePosition;
             // The z passed in is the camera distance, so the player's height keeps the aim point
             // on the play plane.
-            Vector3 playerPos = Camera.main.ScreenToWorldPoint(new Vector3(mousePos.x, 
+            Vector3 mouseWorldPos = Camera.main.ScreenToWorldPoint(new Vector3(mousePos.x, 
                 mousePos.y, this.transform.position.y));
-            Vector3 playerDirection = playerPos - this.transform.position;
+            Vector3 playerDirection = mouseWorldPos - this.transform.position;
             this.transform.rotation = Quaternion.LookRotation(new Vector3(playerDirection.x, 
                 0, playerDirection.z));
 
             // player movement
-            float w = Input.GetAxis("Horizontal");
-            float h = Input.GetAxis("Vertical");
+            float horizontal = Input.GetAxis("Horizontal");
+            float vertical = Input.GetAxis("Vertical");
             
-            Vector3 directionVector = new Vector3(w, 0, h);
+            Vector3 directionVector = new Vector3(horizontal, 0, vertical);
             rgbdy.AddForce(directionVector * PlayerController.mag);
 
             // A visible cursor means a menu is already open, which stops Escape from pausing

@@ -46,9 +46,9 @@ public class ResultController : MonoBehaviour
         this.restart.gameObject.SetActive(true);
     }
 
-    public void Pickup(string powerup)
+    public void Pickup(string message)
     {
-        this.feedback.text = powerup;
+        this.feedback.text = message;
         this.feedback.gameObject.SetActive(true);
         // Alpha is restored first so a new message shows fully before fading over one second.
         this.feedback.canvasRenderer.SetAlpha(1);
