@@ -46,11 +46,11 @@ public class LaserBeam : MonoBehaviour
                     UpdateLength();
                 }
                 else if (hit.collider.tag == "Enemy_Ranged")
-                    (hit.collider.gameObject.GetComponent<AIController_Ranged>()).Oof(PlayerController.laserDamage);
+                    hit.collider.gameObject.GetComponent<AIController_Ranged>().Oof(PlayerController.laserDamage);
                 else if (hit.collider.tag == "Enemy_Melee")
-                    (hit.collider.gameObject.GetComponent<AIController_Melee>()).Oof(PlayerController.laserDamage);
+                    hit.collider.gameObject.GetComponent<AIController_Melee>().Oof(PlayerController.laserDamage);
                 else if (hit.collider.tag == "Enemy_Boss")
-                    (hit.collider.gameObject.GetComponent<AIController_Boss>()).Oof(PlayerController.laserDamage);
+                    hit.collider.gameObject.GetComponent<AIController_Boss>().Oof(PlayerController.laserDamage);
             }
         }
     }
